@@ -130,8 +130,8 @@ public class InventoryButton : MonoBehaviour
                             else
                             {
                                 // Too-far drops are tracked under the item's tag with a "-longe"
-                                // suffix and flagged as not an action.
-                                AnaltyicsAutoTracker.UseItemEvent(currentItem.tagOnUsed + "-longe", is_action:false);
+                                // suffix.
+                                AnaltyicsAutoTracker.UseItemEvent(currentItem.tagOnUsed + "-longe");
                                 InteractionTextController.instance.DisplayTextAndUnlockPlayer("Estou muito longe pra poder fazer isso.");
                                 transform.position = initialPosition;
                                 isDraging = false;
@@ -232,7 +232,7 @@ public class InventoryButton : MonoBehaviour
                             // Manager tracker support
                             if (currentItem.itemDescription != "An Item")
                             {
-								AnaltyicsAutoTracker.TipEvent("/" + currentItem.itemName, confirmacao:true, is_review:true);
+								AnaltyicsAutoTracker.TipEvent("/" + currentItem.itemName);
                                 DisplayText(currentItem.itemDescription);
                                 PlayClickSound();
                             }

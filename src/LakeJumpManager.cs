@@ -162,9 +162,9 @@ public class LakeJumpManager : MonoBehaviour
             else
             {
                 HideJumpGui();
-                if (SoundManager.instance != null)
+                if (AdventureSoundController.instance != null)
                 {
-                    SoundManager.instance.StopMusic(false);
+                    AdventureSoundController.instance.StopMusic(false);
                 }
 
                 // Running out of lives always counts as a loss, whatever correctJumps is; with the

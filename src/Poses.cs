@@ -1,0 +1,10 @@
+public enum Poses
+{
+	NONE,
+	ARROW,
+	CANONBALL,
+	DEADDROP,
+	FBOMB,
+	FISHER,
+	VULCAN
+}

@@ -1,0 +1,2 @@
+// Stand-in for UnityToolbag: the scripts only name its namespace in a using directive.
+namespace UnityToolbag { }
