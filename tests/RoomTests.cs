@@ -15,7 +15,6 @@ public class RoomTests
         {
             room = new Room();
             room.player.inputEnabled = false;
-            Stage.Make("SaveGame").With<GameSateData>();
         });
         var star = room.transition.star.GetComponent<Renderer>();
         EngineHost.Frame();
@@ -32,7 +31,7 @@ public class RoomTests
         Assert.False(room.player);
         Assert.True(GameSateData.instance);
         Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "savegame.json")));
-        Assert.Empty(EngineHost.Errors);
+        Stage.NoErrors();
     }
 
     // Job 6: a click on the floor walks the player there; the camera follows on x within its bounds.
@@ -61,7 +60,7 @@ public class RoomTests
         Stage.Click(400, -100, room.camera);
         Stage.RunUntil(() => !room.player.hasDestination);
         Assert.Equal(150, room.camera.transform.position.x, 1);
-        Assert.Empty(EngineHost.Errors);
+        Stage.NoErrors();
     }
 
     [Fact]

@@ -92,6 +92,11 @@ static class Stage
         }
     }
 
+    public static void NoErrors()
+    {
+        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+    }
+
     public static List<string> Analytics()
     {
         return EngineHost.Log.Where(l => l.StartsWith("Analytics")).ToList();
@@ -124,6 +129,7 @@ class Room
     public Room(int slotCount = 4)
     {
         camera = Stage.MainCamera();
+        Stage.Make("SaveGame").With<GameSateData>();
         transition = Stage.Make("Transition").With<SceneTransition>(t => { t.timeToResize = 0.5f; t.finalScale = 0; });
         var star = Stage.Make("Star", 0, 0, transition.gameObject);
         star.With<MeshRenderer>();
@@ -176,11 +182,15 @@ class Room
             inventory.slots.Add(button);
             slots.Add(button);
         }
+        var interfaceCamera = Stage.Make("InterfaceCamera").With<Camera>();
+        interfaceCamera.transform.position = new Vector3(20000, 0, -100);
         instructions = Stage.Make("Instructions").With<InstructionsManager>(m =>
         {
             m.infoScreen = Stage.Make("InfoScreen", 0, 0, null, false);
-            m.btnSoundOn = Stage.Make("SoundOn", 20000, 0);
-            m.btnSoundOff = Stage.Make("SoundOff", 20000, 0, null, false);
+            m.btnSoundOn = Stage.Make("SoundOn", 20450, 330);
+            m.btnSoundOn.Box(60, 60);
+            m.btnSoundOff = Stage.Make("SoundOff", 20450, 330, null, false);
+            m.btnSoundOff.Box(60, 60);
         });
     }
 
