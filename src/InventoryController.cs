@@ -18,6 +18,11 @@ public class InventoryController : MonoBehaviour {
 
 	void Awake () {
 		instance = this;
+	}
+
+	// The slots show the held items from the next frame on, so a slot's item stays as it was for
+	// the rest of the frame that changed it.
+	void Update () {
 		UpdateSlots();
 	}
 
@@ -36,7 +41,6 @@ public class InventoryController : MonoBehaviour {
 
 	public void AddItem(InventoryItem item){
 		heldItems.Add(item);
-		UpdateSlots();
 	}
 
 	public void RemoveItem(string itemName){
@@ -45,7 +49,6 @@ public class InventoryController : MonoBehaviour {
 			heldItems.RemoveAt(index);
 		}
 		PlayerPrefs.SetInt(itemName, 1);
-		UpdateSlots();
 	}
 
 	public InventoryItem GetDettachbleItemByName(string itemName){
@@ -71,7 +74,6 @@ public class InventoryController : MonoBehaviour {
 	/// </summary>
 	public void LoadData(){
 		heldItems = GameSateData.instance.myData.manage.iventory;
-		UpdateSlots();
 	}
 
 	void UpdateSlots(){

@@ -77,6 +77,18 @@ static class Stage
         EngineHost.Frame();
     }
 
+    /// <summary>Holds button 0 on a point long enough to drag, moves to another point and releases there.</summary>
+    public static void Drag(Vector3 from, Camera fromCamera, Vector3 to, Camera toCamera)
+    {
+        Press(from.x, from.y, fromCamera);
+        EngineHost.RunSeconds(0.2f);
+        Point(to.x, to.y, toCamera);
+        EngineHost.Frame();
+        EngineHost.ReleaseMouse();
+        EngineHost.Frame();
+        EngineHost.Frame();
+    }
+
     public static void Point(float x, float y, Camera camera = null)
     {
         var p = (camera ?? Camera.main).transform.position;
@@ -206,4 +218,20 @@ class Room
     public void Open() { EngineHost.RunSeconds(0.6f); }
 
     public Vector3 SlotPosition(int i) { return slots[i].transform.position; }
+
+    public string Held(int i) { return slots[i].currentItem.itemName; }
+
+    /// <summary>An object on the interactable layer that gives an item when clicked.</summary>
+    public InteractableObject Giver(string name, float x, InventoryItem item, string response)
+    {
+        var go = Stage.Make(name, x, -100);
+        go.layer = LayerMask.NameToLayer("InteractbleObject");
+        go.Box(30, 30);
+        return go.With<InteractableObject>(o =>
+        {
+            o.giveItem = true;
+            o.itemToGive = item;
+            o.objectResponses = new List<string> { response };
+        });
+    }
 }
