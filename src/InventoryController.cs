@@ -18,6 +18,9 @@ public class InventoryController : MonoBehaviour {
 
 	void Awake () {
 		instance = this;
+		if(GameSateData.instance){
+			LoadData();
+		}
 	}
 
 	// The slots show the held items from the next frame on, so a slot's item stays as it was for

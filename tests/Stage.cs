@@ -153,6 +153,7 @@ class Room
 
         var playerObject = Stage.Make("Gaby", 0, -100);
         playerObject.layer = LayerMask.NameToLayer("Player");
+        playerObject.tag = "Player";
         playerObject.Box(20, 40);
         var anim = Stage.Make("GabySprite", 0, 0, playerObject).Animator("Idle", "Walking", "Talking", "PickUp!", "PickDown!",
             "IdleBadHair", "TalkingBadHair", "WalkingBadHair", "IdleGreenDressGoodHair", "TalkingGreenDressGoodHair", "WalkingGreenDressGoodHair",
