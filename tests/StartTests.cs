@@ -48,7 +48,7 @@ public class StartTests
         System.Environment.SetEnvironmentVariable("UNITY_PING_ADDRESS", "127.0.0.1");
         EngineHost.SetNetworkReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
         Splash();
-        Stage.RunUntil(() => { System.Threading.Thread.Sleep(5); return Application.loadedLevelName == "MainMenu"; }, 3.9f);
+        Stage.RunUntil(() => { System.Threading.Thread.Sleep(17); return Application.loadedLevelName == "MainMenu"; }, 3.9f);
         Assert.Contains("Ad requested: unit-1 (child-directed)", EngineHost.Log);
         Assert.Contains("Ad shown: unit-1", EngineHost.Log);
     }
