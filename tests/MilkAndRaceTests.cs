@@ -88,6 +88,29 @@ public class MilkAndRaceTests
         }
     }
 
+    [Fact]
+    public void StartPageWaitsForThePlayButton()
+    {
+        MilkTheCowManager manager = null;
+        EngineHost.BuildScene("MilkTheCow 1", () =>
+        {
+            Stage.MainCamera();
+            GameOver();
+            Stage.Make("HudCamera").With<Camera>();
+            Stage.Make("Start Page");
+            Stage.Make("Instructions").With<InstructionsManager>(i => i.infoScreen = Stage.Make("Info", 0, 0, null, false));
+            manager = Stage.Make("Manager").With<MilkTheCowManager>(m => { m.minigameTimeInSeconds = 5; m.hudClock = Stage.Text("Clock"); m.hudMilkings = Stage.Text("Milk"); });
+        });
+        EngineHost.RunSeconds(2f);
+        Assert.Equal(MinigameStates.PAUSED, manager.state);
+        Assert.Equal("MilkTheCow 1", PlayerPrefs.GetString("CameFromLevel"));
+        manager.SendMessage("PlayButtonAction");
+        Assert.Null(GameObject.Find("Start Page"));
+        Assert.True(InstructionsManager.instance.infoScreen.activeSelf);
+        EngineHost.RunSeconds(1.5f);
+        Assert.Equal("0:03", manager.hudClock.text);
+    }
+
     // Job 13: rocks appear at random lanes ahead of the distance raced until the end is placed.
     [Fact]
     public void RocksAppearAheadUntilTheEndThenTheRaceEnds()
