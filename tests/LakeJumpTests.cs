@@ -15,13 +15,7 @@ public class LakeJumpTests
         EngineHost.BuildScene("LakeJump", () =>
         {
             Stage.MainCamera().gameObject.With<CameraSmoothFolowWithZoom>();
-            Stage.Make("GameOver").With<GameOverManager>(g =>
-            {
-                g.wonScreen = Stage.Make("Won", 0, 0, null, false);
-                g.lostScreen = Stage.Make("Lost", 0, 0, null, false);
-                g.wonText = Stage.Text("WonText", g.wonScreen);
-                g.lostText = Stage.Text("LostText", g.lostScreen);
-            });
+            Stage.GameOver();
             var diver = Stage.Make("Luli");
             diver.With<Diver>(d => d.animator = diver.Animator(new[] { "Idle", "Jump", "Dive", "Pose_00", "Pose_01", "Pose_04" }));
             Stage.Make("StartJump").Box(40, 40);

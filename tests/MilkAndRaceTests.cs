@@ -7,24 +7,13 @@ public class MilkAndRaceTests
 {
     public MilkAndRaceTests() { EngineHost.Reset(); Minigame.isSolo = false; }
 
-    static GameOverManager GameOver()
-    {
-        return Stage.Make("GameOver").With<GameOverManager>(g =>
-        {
-            g.wonScreen = Stage.Make("Won", 0, 0, null, false);
-            g.lostScreen = Stage.Make("Lost", 0, 0, null, false);
-            g.wonText = Stage.Text("WonText", g.wonScreen);
-            g.lostText = Stage.Text("LostText", g.lostScreen);
-        });
-    }
-
     static MilkTheCowManager Milk(float seconds)
     {
         MilkTheCowManager manager = null;
         EngineHost.BuildScene("MilkTheCow", () =>
         {
             Stage.MainCamera();
-            GameOver();
+            Stage.GameOver();
             var tit = Stage.Make("Tit", 0, 0);
             tit.Box(30, 60);
             manager = Stage.Make("Manager").With<MilkTheCowManager>(m =>
@@ -95,7 +84,7 @@ public class MilkAndRaceTests
         EngineHost.BuildScene("MilkTheCow 1", () =>
         {
             Stage.MainCamera();
-            GameOver();
+            Stage.GameOver();
             Stage.Make("HudCamera").With<Camera>();
             Stage.Make("Start Page");
             Stage.Make("Instructions").With<InstructionsManager>(i => i.infoScreen = Stage.Make("Info", 0, 0, null, false));

@@ -114,6 +114,18 @@ static class Stage
         return EngineHost.Log.Where(l => l.StartsWith("Analytics")).ToList();
     }
 
+    /// <summary>The minigames' result screens.</summary>
+    public static GameOverManager GameOver()
+    {
+        return Make("GameOver").With<GameOverManager>(g =>
+        {
+            g.wonScreen = Make("Won", 0, 0, null, false);
+            g.lostScreen = Make("Lost", 0, 0, null, false);
+            g.wonText = Text("WonText", g.wonScreen);
+            g.lostText = Text("LostText", g.lostScreen);
+        });
+    }
+
     public static AudioClip Clip(string name, float seconds)
     {
         return AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false);
