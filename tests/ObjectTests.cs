@@ -6,15 +6,7 @@ public class ObjectTests
 {
     public ObjectTests() { EngineHost.Reset(); }
 
-    static InteractableObject Clickable(string name, float x, params string[] responses)
-    {
-        var go = Stage.Make(name, x, -100);
-        go.layer = LayerMask.NameToLayer("InteractbleObject");
-        go.Box(30, 30);
-        return go.With<InteractableObject>(o => o.objectResponses = new List<string>(responses));
-    }
-
-    static void Say(Room room, float x)
+    static void Say(float x)
     {
         Stage.Click(x, -100);
         EngineHost.RunSeconds(1f);
@@ -31,8 +23,8 @@ public class ObjectTests
         {
             room = new Room();
             Stage.Make("MapInfo").With<MainMapToLoadInfo>(m => m.mainMapName = "FarmMap");
-            Clickable("Well", 30, "Um poço.", "Água fresca.");
-            var gate = Clickable("Gate", 300);
+            Room.Clickable("Well", 30, "Um poço.", "Água fresca.");
+            var gate = Room.Clickable("Gate", 300);
             gate.loadSceneOnReach = true;
             gate.requiresOutfit = true;
             gate.outfitName = "GreenDress";
@@ -40,11 +32,11 @@ public class ObjectTests
             gate.gameObject.With<LoadCurrentMapSetter>();
         });
         room.Open();
-        Say(room, 30);
+        Say(30);
         Assert.Equal("Um poço.", room.text.textField.text);
-        Say(room, 30);
+        Say(30);
         Assert.Equal("Água fresca.", room.text.textField.text);
-        Say(room, 30);
+        Say(30);
         Assert.Equal("Um poço.", room.text.textField.text);
         Assert.Equal(1, PlayerPrefs.GetInt("HasInteractedWithWell"));
 
@@ -68,20 +60,20 @@ public class ObjectTests
             room = new Room();
             popup = Stage.Make("Popup", 0, 0, null, false);
             Stage.Make("Confirmation").With<ConfirmationManager>(c => c.popup = popup);
-            var ladder = Clickable("Ladder", 30, "Uma escada.");
+            var ladder = Room.Clickable("Ladder", 30, "Uma escada.");
             ladder.triggerEvent = true;
             ladder.requiresConfirmation = true;
             ladder.gameObject.With<LoadSceneAfterSpeech>(l => l.levelToLoad = "Attic");
         });
         room.Open();
-        Say(room, 30);
+        Say(30);
         Assert.True(popup.activeSelf);
         ConfirmationManager.instance.No();
         EngineHost.RunSeconds(2f);
         Assert.False(popup.activeSelf);
         Assert.Equal("Room", Application.loadedLevelName);
 
-        Say(room, 30);
+        Say(30);
         ConfirmationManager.instance.Yes();
         Stage.RunUntil(() => Application.loadedLevelName == "Attic");
         Stage.NoErrors();
@@ -96,7 +88,7 @@ public class ObjectTests
         System.Action build = () =>
         {
             room = new Room();
-            var knob = Clickable("Door", 30, "Trancada.");
+            var knob = Room.Clickable("Door", 30, "Trancada.");
             knob.sendMessageOnReach = true;
             knob.message = "TryInteraction";
             knob.target = knob.gameObject;
@@ -146,7 +138,7 @@ public class ObjectTests
             after = Stage.Make("After", 0, 0, null, false);
             Stage.Make("Switch").With<InteractionObjectsSwitch>(s => { s.interaction1 = before; s.interaction2 = after; s.eventName = "festa"; });
             Stage.Make("Notebook").With<ChangeItemDescriptionOnStart>();
-            stair = Clickable("Stair", 300);
+            stair = Room.Clickable("Stair", 300);
             stair.gameObject.With<ChangeStageWithCorrectOutfit>(c => { c.requiredOutfit = "GreenDress"; c.newLevelToLoad = "Upstairs"; });
         });
         room.inventory.heldItems.Add(new InventoryItem { itemName = "caderno" });

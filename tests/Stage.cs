@@ -234,17 +234,21 @@ class Room
 
     public string Held(int i) { return slots[i].currentItem.itemName; }
 
-    /// <summary>An object on the interactable layer that gives an item when clicked.</summary>
-    public InteractableObject Giver(string name, float x, InventoryItem item, string response)
+    /// <summary>A clickable object on the interactable layer, on the floor at x.</summary>
+    public static InteractableObject Clickable(string name, float x, params string[] responses)
     {
         var go = Stage.Make(name, x, -100);
         go.layer = LayerMask.NameToLayer("InteractbleObject");
         go.Box(30, 30);
-        return go.With<InteractableObject>(o =>
-        {
-            o.giveItem = true;
-            o.itemToGive = item;
-            o.objectResponses = new List<string> { response };
-        });
+        return go.With<InteractableObject>(o => o.objectResponses = new List<string>(responses));
+    }
+
+    /// <summary>A clickable object that gives an item.</summary>
+    public InteractableObject Giver(string name, float x, InventoryItem item, string response)
+    {
+        var giver = Clickable(name, x, response);
+        giver.giveItem = true;
+        giver.itemToGive = item;
+        return giver;
     }
 }

@@ -213,7 +213,7 @@ namespace UnityEngine
             {
                 foreach (var b in go.Live().OfType<MonoBehaviour>().ToList())
                 {
-                    if (FindMethod(b.GetType(), name, 1) == null) continue;
+                    if (!HasMethod(b, name)) continue;
                     received = true;
                     Call(b, name, value, value != null);
                 }
