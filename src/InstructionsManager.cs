@@ -77,14 +77,12 @@ public class InstructionsManager : MonoBehaviour {
     }
 
 	public void Info() {
-        // Analytics and muting run before the CanActiveButtons check, so they happen even after a
-        // minigame has ended.
-        AnaltyicsAutoTracker.HelpEvent("/ajuda", true, true);
-        PlayerPrefs.SetFloat("all_sound_volume", 0);
-        HelperSoundController.MuteOtherSources();
         if (!CanActiveButtons ()) {
 			return;
 		}
+        AnaltyicsAutoTracker.HelpEvent("/ajuda", true, true);
+        PlayerPrefs.SetFloat("all_sound_volume", 0);
+        HelperSoundController.MuteOtherSources();
 		infoScreen.SetActive(true);
 		AlterManagerState (MinigameStates.PAUSED);
 

@@ -88,6 +88,7 @@ public class MilkTheCowManager : MonoBehaviour
 	{
         if (state == MinigameStates.RUNNING)
         {
+            started = true;
             // The clock counts down only while RUNNING, so pausing freezes it.
             totalGameTime -= Time.deltaTime;
 

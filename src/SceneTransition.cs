@@ -32,9 +32,7 @@ public class SceneTransition : MonoBehaviour
             buttonToDisable.interactable = false;
         }
 
-        // The solo flag and game name must be set before LoadScene, because the minigame scene
-        // reads them once it loads.
-        Minigame.isSolo = true;
+        // The game name must be set before the minigame scene loads, because it reads it then.
         Minigame.gameName = m_minigameName;
 
         if (Analytics.gua != null)
@@ -43,6 +41,7 @@ public class SceneTransition : MonoBehaviour
         }
 
         LoadScene(level);
+        Minigame.isSolo = true;
     }
 
     public void LoadScene(string level)
@@ -51,6 +50,7 @@ public class SceneTransition : MonoBehaviour
         // effect has run for timeToResize seconds.
         closeEffect = true;
         levelToLoad = level;
+        Minigame.isSolo = false;
     }
 
     void Awake()

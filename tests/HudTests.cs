@@ -54,6 +54,7 @@ public class HudTests
         Assert.Equal(1f, PlayerPrefs.GetFloat("all_sound_volume"));
 
         race.state = MinigameStates.END;
+        hud.Info();
         hud.Pause();
         hud.SoundOn();
         hud.Resume();
@@ -104,6 +105,8 @@ public class HudTests
         Assert.Equal("corrida", Minigame.gameName);
         Assert.Contains("Analytics event: jogos/corrida Jogar  -1", EngineHost.Log);
         Stage.RunUntil(() => Application.loadedLevelName == "HorseRace");
+        Stage.Make("Transition").With<SceneTransition>().LoadScene("Game3-StaticAdventurePen");
+        Assert.False(Minigame.isSolo);
 
         EngineHost.BuildScene("Game3-StaticAdventurePen", () => Stage.Make("Back").With<BackToMapBehaviour>());
         ((BackToMapBehaviour)Object.FindObjectsOfType(typeof(BackToMapBehaviour))[0]).BackToMap();

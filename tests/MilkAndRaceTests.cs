@@ -89,6 +89,7 @@ public class MilkAndRaceTests
             Stage.Make("Start Page");
             Stage.Make("Instructions").With<InstructionsManager>(i => i.infoScreen = Stage.Make("Info", 0, 0, null, false));
             manager = Stage.Make("Manager").With<MilkTheCowManager>(m => { m.minigameTimeInSeconds = 5; m.hudClock = Stage.Text("Clock"); m.hudMilkings = Stage.Text("Milk"); });
+            typeof(MilkTheCowManager).GetField("textBG", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(manager, Stage.Make("TextBG"));
         });
         EngineHost.RunSeconds(2f);
         Assert.Equal(MinigameStates.PAUSED, manager.state);
@@ -98,6 +99,10 @@ public class MilkAndRaceTests
         Assert.True(InstructionsManager.instance.infoScreen.activeSelf);
         EngineHost.RunSeconds(1.5f);
         Assert.Equal("0:03", manager.hudClock.text);
+        GameObject.Find("TextBG").SetActive(false);
+        InstructionsManager.instance.Pause();
+        EngineHost.RunSeconds(1f);
+        Assert.Equal(MinigameStates.PAUSED, manager.state);
     }
 
     // Job 13: rocks appear at random lanes ahead of the distance raced until the end is placed.
