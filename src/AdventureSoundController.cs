@@ -43,8 +43,8 @@ public class AdventureSoundController : MonoBehaviour {
 	private void Update(){
 		// Volumes are reset from saved prefs every frame, so SetMusicVolume and SetSoundVolume
 		// only last until the next Update.
-		musicPlayer.volume = PlayerPrefs.GetFloat("all_sound_volume");
-		sfxPlayer.volume = PlayerPrefs.GetFloat("all_sound_volume");
+		musicPlayer.volume = PlayerPrefs.GetFloat("all_sound_volume", 1);
+		sfxPlayer.volume = PlayerPrefs.GetFloat("all_sound_volume", 1);
 
 		if(fadeRequested){
 			if(fadeOut){

@@ -41,9 +41,8 @@ public class HelperSoundController : MonoBehaviour {
 
 	public static void ChangeVolumeSound(float newVol){
 		if (instance != null) {
-			// Muting follows the saved "all_sound_volume" value, not newVol; the source is muted
-			// only when that value is exactly 0.
-			instance.SoundAudioSource.mute = (PlayerPrefs.GetFloat("all_sound_volume") == 0);
+			// The source is muted only when newVol is exactly 0.
+			instance.SoundAudioSource.mute = (newVol == 0);
 		}
 	}
 
@@ -80,7 +79,7 @@ public class HelperSoundController : MonoBehaviour {
 
 	public static void ChangeVolumeBGMusic(float newVol){
 		if (instance != null) {
-			instance.BGMusicAudioSource.mute = (PlayerPrefs.GetFloat("all_sound_volume") == 0);
+			instance.BGMusicAudioSource.mute = (newVol == 0);
 		}
 	}
 

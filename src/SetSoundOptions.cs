@@ -8,6 +8,6 @@ public class SetSoundOptions : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
     {
-        GetComponent<AudioSource>().mute = PlayerPrefs.GetFloat("all_sound_volume") == 0;
+        GetComponent<AudioSource>().mute = PlayerPrefs.GetFloat("all_sound_volume", 1) == 0;
 	}
 }

@@ -73,6 +73,7 @@ public class CutsceneTests
             });
         });
         EngineHost.RunSeconds(0.5f);
+        Assert.True(GameObject.Find("Song").GetComponent<AudioSource>().isPlaying);
         Assert.Equal("filme05", movie1.spriteName);
         EngineHost.RunSeconds(1f);
         Assert.Equal("filme10", movie1.spriteName);

@@ -175,11 +175,12 @@ public class StartTests
     [Fact]
     public void SoundControllersPlayMuteFadeAndSurviveLoads()
     {
-        PlayerPrefs.SetFloat("all_sound_volume", 1);
         SoundScene("MainMenu");
         var music = HelperSoundController.instance.BGMusicAudioSource;
+        var adventure = AdventureSoundController.instance;
         HelperSoundController.PlayBGMusic(HelperSoundController.ClibLib.ClipID.BG_MAIN);
         EngineHost.RunSeconds(1f);
+        Assert.True(adventure.musicPlayer.isPlaying && adventure.musicPlayer.volume == 1 && !GameObject.Find("Cow").GetComponent<AudioSource>().mute);
         HelperSoundController.PlayBGMusic(HelperSoundController.ClibLib.ClipID.BG_MAIN);
         Assert.Equal("main", music.clip.name);
         Assert.True(music.isPlaying);
@@ -201,9 +202,10 @@ public class StartTests
         EngineHost.Frame();
         Assert.True(music.mute && first.SoundAudioSource.mute);
         Assert.True(GameObject.Find("Cow").GetComponent<AudioSource>().mute);
+        HelperSoundController.ChangeAllVolume(1);
+        Assert.False(music.mute || first.SoundAudioSource.mute);
 
         PlayerPrefs.SetFloat("all_sound_volume", 1);
-        var adventure = AdventureSoundController.instance;
         adventure.musicPlayer.Play();
         adventure.StopMusic(true);
         Stage.RunUntil(() => !adventure.musicPlayer.isPlaying, 5);

@@ -142,7 +142,7 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
-            if (c is MonoBehaviour b && Playing(c.gameObject) && c.gameObject.activeInHierarchy) Awake(b);
+            if (Playing(c.gameObject) && c.gameObject.activeInHierarchy) Wake(c);
         }
 
         internal static void ActiveChanged(GameObject go)
@@ -151,13 +151,20 @@ namespace UnityEngine
             if (go.activeInHierarchy)
             {
                 if (s_building == null)
-                    foreach (var b in go.GetComponentsInChildren<MonoBehaviour>()) Awake(b);
+                    foreach (var c in go.GetComponentsInChildren<Component>()) Wake(c);
             }
             else
             {
                 var tree = new HashSet<GameObject>(go.Tree(true));
                 s_routines.RemoveAll(r => tree.Contains(r.owner.gameObject));
             }
+        }
+
+        /// <summary>A script gets Awake once; an enabled AudioSource with playOnAwake plays its clip.</summary>
+        static void Wake(Component c)
+        {
+            if (c is MonoBehaviour b) Awake(b);
+            else if (c is AudioSource a && a.playOnAwake && a.enabled && a.clip != null) a.Play();
         }
 
         static void Awake(MonoBehaviour b)
@@ -374,7 +381,7 @@ namespace UnityEngine
                 Register(g);
             }
             if (s_building == null)
-                foreach (var b in copies.Where(g => g.activeInHierarchy).SelectMany(g => g.Live().OfType<MonoBehaviour>()).ToList()) Awake(b);
+                foreach (var c in copies.Where(g => g.activeInHierarchy).SelectMany(g => g.Live()).ToList()) Wake(c);
             return original is GameObject ? rootCopy : (Object)map[original];
         }
 
@@ -396,8 +403,8 @@ namespace UnityEngine
             {
                 var built = s_building;
                 s_building = null;
-                foreach (var b in built.Where(g => !g.m_destroyed && g.activeInHierarchy).SelectMany(g => g.Live().OfType<MonoBehaviour>()).ToList())
-                    Awake(b);
+                foreach (var c in built.Where(g => !g.m_destroyed && g.activeInHierarchy).SelectMany(g => g.Live()).ToList())
+                    Wake(c);
             }
             foreach (var b in survivors.Where(b => !b.m_destroyed)) Call(b, "OnLevelWasLoaded", 0, true);
         }

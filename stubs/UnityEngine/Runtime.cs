@@ -189,6 +189,7 @@ namespace UnityEngine
         public float volume = 1f;
         public bool mute;
         public bool loop;
+        public bool playOnAwake = true;
         float m_until = -1f;
 
         public bool isPlaying { get { return m_until >= 0 && (loop || Time.unscaledTime < m_until); } }
