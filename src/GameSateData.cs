@@ -1,11 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 using System.Text.Json;
 
 /// <summary>
-/// The saved game, kept across scene loads and in a file under Application.persistentDataPath,
-/// read back when the game starts.
+/// The saved game, kept across scene loads and in PlayerPrefs under one key, like everything else
+/// the game saves, so PlayerPrefs.DeleteAll wipes it too. It is read back when the inventory loads.
 /// </summary>
 public class GameSateData : MonoBehaviour {
 
@@ -22,11 +21,11 @@ public class GameSateData : MonoBehaviour {
 	public static GameSateData instance;
 	public GameData myData = new GameData();
 
-	private static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+	private const string saveKey = "GameSateData";
+	// The saved text that myData last came from or went to.
+	private string savedText;
 
-	private string FilePath {
-		get { return Path.Combine(Application.persistentDataPath, "savegame.json"); }
-	}
+	private static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 
 	void Awake () {
 		if(instance){
@@ -35,9 +34,17 @@ public class GameSateData : MonoBehaviour {
 		}
 		instance = this;
 		DontDestroyOnLoad(gameObject);
+	}
 
-		if(File.Exists(FilePath)){
-			myData = JsonSerializer.Deserialize<GameData>(File.ReadAllText(FilePath), options);
+	/// <summary>
+	/// Reads the saved game back only when it changed since it was last read or written, so what
+	/// changed in memory since then stays.
+	/// </summary>
+	public void LoadData(){
+		string saved = PlayerPrefs.GetString(saveKey);
+		if(saved != savedText){
+			myData = saved == string.Empty ? new GameData() : JsonSerializer.Deserialize<GameData>(saved, options);
+			savedText = saved;
 		}
 	}
 
@@ -49,6 +56,7 @@ public class GameSateData : MonoBehaviour {
 
 	public void SaveData(){
 		SaveInventory();
-		File.WriteAllText(FilePath, JsonSerializer.Serialize(myData, options));
+		savedText = JsonSerializer.Serialize(myData, options);
+		PlayerPrefs.SetString(saveKey, savedText);
 	}
 }

@@ -147,9 +147,9 @@ public class InteractableObject : MonoBehaviour
 
             if (wasClicked)
             {
-                // After the walk, the interaction fires once on arrival. The player is stopped
-                // only if this object is still the one being walked toward.
-                if (Vector3.Distance(PlayerBehaviour.instance.transform.position, this.transform.position) < minDistance)
+                // After the walk, the interaction fires once on arrival, only while this object is
+                // still the one being walked toward.
+                if (Vector3.Distance(PlayerBehaviour.instance.transform.position, this.transform.position) < minDistance && PlayerBehaviour.instance.headingTowards == this.gameObject)
                 {
                     CheckIfLoadScene();
 
@@ -315,9 +315,9 @@ public class InteractableObject : MonoBehaviour
                     {
                         InteractionTextController.instance.DisplayTextAndSendMessage(objectResponses[currentResponsePosition], talksDuringAnimation, message);
                     }
-                    else if (lockPlayer && unlockOnInteractionEnd)
+                    else if (lockPlayer && !unlockOnInteractionEnd)
                     {
-                        InteractionTextController.instance.DisplayTextAndUnlockPlayer(objectResponses[currentResponsePosition], talksDuringAnimation);
+                        InteractionTextController.instance.DisplayText(objectResponses[currentResponsePosition], talksDuringAnimation);
                     }
                     else
                     {

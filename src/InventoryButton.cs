@@ -225,9 +225,9 @@ public class InventoryButton : MonoBehaviour
                     {
                         Ray ray = hudCamera.ScreenPointToRay(Input.mousePosition);
                         RaycastHit hit;
-                        // The second ray, shortened by 0.01, rejects clicks where another collider
-                        // sits in front of this slot.
-                        if (GetComponent<Collider>().Raycast(ray, out hit, 1E8f) && !Physics.Raycast(ray, hit.distance - .01f))
+                        // Only a press that began on this slot counts. The second ray, shortened by
+                        // 0.01, rejects clicks where another collider sits in front of this slot.
+                        if (currentTimeToDrag > 0 && GetComponent<Collider>().Raycast(ray, out hit, 1E8f) && !Physics.Raycast(ray, hit.distance - .01f))
                         {
                             // Manager tracker support
                             if (currentItem.itemDescription != "An Item")

@@ -76,6 +76,7 @@ public class InventoryController : MonoBehaviour {
 	/// The saved inventory becomes the held one, so saving the game saves it as it is then.
 	/// </summary>
 	public void LoadData(){
+		GameSateData.instance.LoadData();
 		heldItems = GameSateData.instance.myData.manage.iventory;
 	}
 

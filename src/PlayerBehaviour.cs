@@ -151,6 +151,7 @@ public class PlayerBehaviour : MonoBehaviour {
 				if(LayerMask.LayerToName(mouseHit.collider.gameObject.layer) != "InteractbleObject"){				
 					pointToMove = (Vector2)mouseHit.point;
 					hasDestination = true;
+					headingTowards = null;
 				}
 			}
 		}

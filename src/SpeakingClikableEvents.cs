@@ -156,10 +156,9 @@ public class SpeakingClikableEvents : UnlockableBehaviour
         {
             isSpeaking = false;
             
-            // Only the last line with a speaker unlocks the player; otherwise input stays locked.
-            if (enableInput && speakers.Count > currentResponsePosition)
+            if (enableInput)
             {
-                InteractionTextController.instance.DisplayTextAndUnlockPlayer(objectResponses[currentResponsePosition], speakers[currentResponsePosition]);
+                InteractionTextController.instance.DisplayTextAndUnlockPlayer(objectResponses[currentResponsePosition], animator);
             }
             else
             {

@@ -32,6 +32,7 @@ public class DialogueTests
             room = new Room();
             room.transition.enabledOnStart = false;
             dialogue = Dialogue(room, "Oi, Gaby!", "Vamos cavalgar?", "Tchau!");
+            dialogue.speakers.RemoveAt(2);
         });
         EngineHost.Frame();
         var juju = dialogue.speakers[0];

@@ -51,6 +51,8 @@ public class InventoryTests
         Assert.Equal("Um cabo.", room.text.textField.text);
 
         Stage.Drag(room.SlotPosition(0), room.hudCamera, room.SlotPosition(1), room.hudCamera);
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal("Montei!", room.text.textField.text);
         Assert.Equal("vassoura", room.Held(0));
         Assert.Equal("", room.Held(1));
         Assert.Equal(1, PlayerPrefs.GetInt("cabo"));
@@ -125,8 +127,7 @@ public class InventoryTests
         EngineHost.Frame();
         Assert.Equal("lamparina", room.Held(0));
         GameSateData.instance.SaveData();
-        var save = System.IO.Path.Combine(Application.persistentDataPath, "savegame.json");
-        Assert.Contains("lamparina", System.IO.File.ReadAllText(save));
+        Assert.Contains("lamparina", PlayerPrefs.GetString("GameSateData"));
 
         EngineHost.MoveMouse(50, Screen.height - 35);
         EngineHost.PressMouse();
@@ -135,7 +136,15 @@ public class InventoryTests
         EngineHost.Frame();
         EngineHost.Frame();
         Assert.Equal("", room.Held(0));
-        Assert.DoesNotContain("lamparina", System.IO.File.ReadAllText(save));
+        Assert.DoesNotContain("lamparina", PlayerPrefs.GetString("GameSateData"));
         Assert.False(PlayerPrefs.HasKey("lampiao"));
+
+        room.inventory.AddItem(new InventoryItem { itemName = "chapinha", spriteName = "chapinha" });
+        GameSateData.instance.SaveData();
+        EngineHost.RegisterScene("Event0-Introduction1", () => room = new Room());
+        Stage.Make("Menu").With<ButtonBehaviors>().StartAndResetGame();
+        EngineHost.Frame();
+        room.Open();
+        Assert.Equal("", room.Held(0));
     }
 }

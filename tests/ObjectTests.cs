@@ -41,6 +41,10 @@ public class ObjectTests
         Assert.Equal(1, PlayerPrefs.GetInt("HasInteractedWithWell"));
 
         Stage.Click(300, -100);
+        Stage.Click(450, -100);
+        Stage.RunUntil(() => !room.player.hasDestination);
+        Assert.Equal(0, PlayerPrefs.GetInt("HasInteractedWithGate"));
+        Stage.Click(300, -100);
         Stage.RunUntil(() => room.text.textField.text == "Preciso me trocar.");
         Assert.True(room.player.transform.position.x > 260);
 
@@ -55,12 +59,13 @@ public class ObjectTests
     {
         Room room = null;
         GameObject popup = null;
+        InteractableObject ladder = null;
         EngineHost.BuildScene("Room", () =>
         {
             room = new Room();
             popup = Stage.Make("Popup", 0, 0, null, false);
             Stage.Make("Confirmation").With<ConfirmationManager>(c => c.popup = popup);
-            var ladder = Room.Clickable("Ladder", 30, "Uma escada.");
+            ladder = Room.Clickable("Ladder", 30, "Uma escada.");
             ladder.triggerEvent = true;
             ladder.requiresConfirmation = true;
             ladder.gameObject.With<LoadSceneAfterSpeech>(l => l.levelToLoad = "Attic");
@@ -73,7 +78,10 @@ public class ObjectTests
         Assert.False(popup.activeSelf);
         Assert.Equal("Room", Application.loadedLevelName);
 
+        ladder.lockPlayer = true;
+        ladder.unlockOnInteractionEnd = false;
         Say(30);
+        Assert.False(room.player.inputEnabled);
         ConfirmationManager.instance.Yes();
         Stage.RunUntil(() => Application.loadedLevelName == "Attic");
         Stage.NoErrors();

@@ -30,7 +30,7 @@ public class RoomTests
         Assert.Equal("RoomA", PlayerPrefs.GetString("LastRoomVisited"));
         Assert.False(room.player);
         Assert.True(GameSateData.instance);
-        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "savegame.json")));
+        Assert.True(PlayerPrefs.HasKey("GameSateData"));
         Stage.NoErrors();
     }
 

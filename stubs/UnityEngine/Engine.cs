@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -56,8 +55,6 @@ namespace UnityEngine
         public static void SetNetworkReachability(NetworkReachability reachability) { Application.s_reachability = reachability; }
 
         public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
-
-        public static void SetPersistentDataPath(string path) { Application.s_persistentDataPath = path; }
     }
 
     internal static class Engine
@@ -110,8 +107,6 @@ namespace UnityEngine
             Screen.height = 768;
             Application.s_loadedLevelName = string.Empty;
             Application.s_reachability = NetworkReachability.NotReachable;
-            Application.s_persistentDataPath = Path.Combine(Path.GetTempPath(), "engine-host-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Application.s_persistentDataPath);
         }
 
         internal static IEnumerable<GameObject> SceneObjects() { return s_objects.Where(g => !g.m_destroyed).ToList(); }

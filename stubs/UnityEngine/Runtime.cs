@@ -77,11 +77,9 @@ namespace UnityEngine
     {
         internal static string s_loadedLevelName = string.Empty;
         internal static NetworkReachability s_reachability;
-        internal static string s_persistentDataPath;
 
         public static string loadedLevelName { get { return s_loadedLevelName; } }
         public static NetworkReachability internetReachability { get { return s_reachability; } }
-        public static string persistentDataPath { get { return s_persistentDataPath; } }
 
         /// <summary>Loads at the end of the frame.</summary>
         public static void LoadLevel(string name) { Engine.RequestLoad(name); }
