@@ -59,8 +59,11 @@ public class InstructionsManager : MonoBehaviour {
         {
             // With no stored volume, sound defaults to on and 1 is saved so later scenes find the
             // key.
-            btnSoundOff.SetActive(false);
-            btnSoundOn.SetActive(true);
+            if (btnSoundOff != null)
+            {
+                btnSoundOff.SetActive(false);
+                btnSoundOn.SetActive(true);
+            }
             PlayerPrefs.SetFloat("all_sound_volume", 1);
         }
 
@@ -111,9 +114,9 @@ public class InstructionsManager : MonoBehaviour {
 			return;
 		}
 
-        if ((unpause == null && infoScreen.activeSelf) || (!unpause.activeSelf || !infoScreen.activeSelf))
+        if (unpause == null || !unpause.activeSelf || !infoScreen.activeSelf)
         {
-            if (btnSoundOn.activeSelf || MusicNoteManager.instance)
+            if (btnSoundOn == null || btnSoundOn.activeSelf || MusicNoteManager.instance)
             {
                 PlayerPrefs.SetFloat("all_sound_volume", 1);
                 SoundOff();
@@ -188,8 +191,10 @@ public class InstructionsManager : MonoBehaviour {
 		}
 		PlayerPrefs.SetFloat("all_sound_volume", 1);
 		HelperSoundController.ChangeAllVolume(1);
-		btnSoundOn.SetActive (true);
-		btnSoundOff.SetActive (false);
+		if (btnSoundOff != null) {
+			btnSoundOn.SetActive (true);
+			btnSoundOff.SetActive (false);
+		}
 	}
 
 	/// <summary>

@@ -109,7 +109,7 @@ public class LakeJumpManager : MonoBehaviour
         // Slows time to 0.8 while the diver is in the air, only until divingTime of accumulated
         // slowed time has passed; SetPose sets totalDivingTime to divingTime, so picking a pose
         // restores normal speed at once.
-        if ((Diver.instance.controlState == ControlState.DIVING) && (totalDivingTime <= divingTime))
+        if ((Diver.instance.controlState == ControlState.DIVING) && (totalDivingTime < divingTime))
 	    {
 	        Time.timeScale = 0.8f;
 	        totalDivingTime += Time.deltaTime;

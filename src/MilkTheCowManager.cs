@@ -138,6 +138,11 @@ public class MilkTheCowManager : MonoBehaviour
                         AnaltyicsAutoTracker.ResultEvent("/game-over/ruim", true, true);
                         GameOverManager.instance.PlayGameOver("Você só conseguiu " + ml + " litro de leite e a vó Laura não ficou satisfeita.", false);
                     }
+                    else
+                    {
+                        AnaltyicsAutoTracker.ResultEvent("/game-over/ruim", true, true);
+                        GameOverManager.instance.PlayGameOver("Você só conseguiu " + ml + " litros de leite e a vó Laura não ficou satisfeita.", false);
+                    }
                 }
 
                 AnaltyicsAutoTracker.ScoreEvent("/litros-" + totalMilkings, true, true);

@@ -53,6 +53,11 @@ public class HudTests
         Assert.True(hud.btnSoundOn.activeSelf);
         Assert.Equal(1f, PlayerPrefs.GetFloat("all_sound_volume"));
 
+        hud.unpause = null;
+        hud.Pause();
+        hud.Resume();
+        Assert.Equal(MinigameStates.RUNNING, race.state);
+
         race.state = MinigameStates.END;
         hud.Info();
         hud.Pause();

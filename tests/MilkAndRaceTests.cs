@@ -65,11 +65,13 @@ public class MilkAndRaceTests
         {
             { 0f, "Você não conseguiu nenhum litro de leite e a vó Laura não ficou satisfeita." },
             { 1f, "Você só conseguiu 1,0 litro de leite e a vó Laura não ficou satisfeita." },
-            { 2.5f, "Você conseguiu 2,5 litros de leite e a vó Laura ficou satisfeita." },
+            { 2.5f, "Você só conseguiu 2,5 litros de leite e a vó Laura não ficou satisfeita." },
+            { 3.5f, "Você conseguiu 3,5 litros de leite e a vó Laura ficou satisfeita." },
         };
         foreach (var band in bands)
         {
             var manager = Milk(1);
+            manager.milkingsNeeded = 3;
             manager.totalMilkings = band.Key;
             EngineHost.RunSeconds(1.1f);
             var text = band.Key >= manager.milkingsNeeded ? GameOverManager.instance.wonText : GameOverManager.instance.lostText;
@@ -97,12 +99,15 @@ public class MilkAndRaceTests
         manager.SendMessage("PlayButtonAction");
         Assert.Null(GameObject.Find("Start Page"));
         Assert.True(InstructionsManager.instance.infoScreen.activeSelf);
+        InstructionsManager.instance.Resume();
+        Assert.False(InstructionsManager.instance.infoScreen.activeSelf);
         EngineHost.RunSeconds(1.5f);
         Assert.Equal("0:03", manager.hudClock.text);
         GameObject.Find("TextBG").SetActive(false);
         InstructionsManager.instance.Pause();
         EngineHost.RunSeconds(1f);
         Assert.Equal(MinigameStates.PAUSED, manager.state);
+        Stage.NoErrors();
     }
 
     // Job 13: rocks appear at random lanes ahead of the distance raced until the end is placed.
