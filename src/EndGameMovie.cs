@@ -81,9 +81,9 @@ public class EndGameMovie : MonoBehaviour
             }
         }
 
-        else
+        else if (lastIndex < movie1.GetComponent<tk2dSprite>().Collection.spriteDefinitions.Length - 1)
         {   //Call minigame
-            // Runs every frame after the last frame, so LoadMinigame is queued repeatedly.
+            // Runs only on the first frame after the last frame, so LoadMinigame is queued once.
             Invoke("LoadMinigame", 2.5f);
         }
 

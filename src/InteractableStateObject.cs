@@ -52,6 +52,21 @@ public class InteractableStateObject : MonoBehaviour {
 	
 	void SwitchToState(StateConfig s)
 	{
+		// The other states' objects are hidden, unless this state shows them too.
+		foreach(StateConfig other in new StateConfig[] { normalState, lockSate, openState })
+		{
+			if(other != s && other.objectsToEnable != null)
+			{
+				for(int i = 0, maxI = other.objectsToEnable.Length; i < maxI ; i++)
+				{
+					if(s.objectsToEnable == null || System.Array.IndexOf(s.objectsToEnable, other.objectsToEnable[i]) < 0)
+					{
+						other.objectsToEnable[i].SetActive(false);
+					}
+				}
+			}
+		}
+
 		if(s.objectsToEnable != null && s.objectsToEnable.Length > 0)
 		{
 			for(int i = 0, maxI = s.objectsToEnable.Length; i < maxI ; i++)

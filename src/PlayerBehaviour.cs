@@ -256,9 +256,9 @@ public class PlayerBehaviour : MonoBehaviour {
 	
 	public void LookToDirection(Vector3 dir){
 		if(dir.x == 1.0f){
-			anim.GetComponent<tk2dSprite>().FlipX = true;
-		}else{
 			anim.GetComponent<tk2dSprite>().FlipX = false;
+		}else{
+			anim.GetComponent<tk2dSprite>().FlipX = true;
 		}
 	}
 	

@@ -93,6 +93,10 @@ public class PlayerWaypointBehaviour : MonoBehaviour {
 			}
 		}
 		
+		// No place is asked for yet: MAINPOINT is never asked for, so the first request is not
+		// taken for a repeat.
+		moveTo = Places.MAINPOINT;
+		
 		currentOutifit = PlayerPrefs.GetString("gaby_suit");
 		anim.Play("Idle"+currentOutifit);
 	}
@@ -271,11 +275,16 @@ public class PlayerWaypointBehaviour : MonoBehaviour {
 					break;
 				}
 			
+			// Turning back on the reverse leg heads for the waypoint just passed, one past
+			// currentReverseWayPoint.
+			if(reverseMovement){
+				currentWayPoint = currentReverseWayPoint;
+			}
 			reverseMovement = false;
 			
 			if(!isMoving){
 				currentWayPoint = currentUsedWaypoints.Count-1;
-			}else if(isMoving && currentWayPoint < currentUsedWaypoints.Count-2){
+			}else if(isMoving && currentWayPoint < currentUsedWaypoints.Count-1){
 					currentWayPoint++;	
 				}
 			

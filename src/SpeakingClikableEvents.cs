@@ -107,9 +107,8 @@ public class SpeakingClikableEvents : UnlockableBehaviour
                         {
                             InstructionsManager.instance.EnableAll();
                         }
-                        // Reset to 0, not -1, so a later HandleClick stays on the last line when
-                        // there is only one.
-                        currentResponsePosition = 0;
+                        // Reset to -1, so a later HandleClick starts again from the first line.
+                        currentResponsePosition = -1;
                         if (PlayerBehaviour.instance)
                         {
                             PlayerBehaviour.instance.inputEnabled = true;

@@ -13,6 +13,7 @@ public class MapTests
     }
 
     // Job 5: the walker leaves through its place's own waypoints, walks the new place's, loads its scene.
+    // The first choice is never ignored as a repeat.
     [Fact]
     public void WalkerStartsAtTheLastPlaceAndWalksToTheChosenOne()
     {
@@ -44,17 +45,17 @@ public class MapTests
         Assert.Equal(new Vector3(200, -120, 0), walker.transform.position);
         float lowScale = walker.transform.localScale.x;
 
-        Object.FindObjectsOfType(typeof(ScenarioWaypointSet)).Cast<ScenarioWaypointSet>().Single().MoveToHouse();
+        Object.FindObjectsOfType(typeof(ScenarioWaypointSet)).Cast<ScenarioWaypointSet>().Single().MoveToStable();
         float nearestToMain = float.MaxValue;
         Stage.RunUntil(() =>
         {
             nearestToMain = Mathf.Min(nearestToMain, walker.transform.position.magnitude);
-            return Application.loadedLevelName == "StaticAdventureHouse";
+            return Application.loadedLevelName == "StaticAdventureStable";
         });
         Assert.True(nearestToMain <= 1f);
-        Assert.Equal("HOUSE", PlayerPrefs.GetString("LastPlaceVisited"));
+        Assert.Equal("STABLE", PlayerPrefs.GetString("LastPlaceVisited"));
         Assert.Equal(4, PlayerPrefs.GetInt("day"));
         Assert.True(walker.transform.localScale.x < lowScale);
-        Assert.Contains("Analytics event: navegacao /casa/dia-4", Stage.Analytics());
+        Assert.Contains("Analytics event: navegacao /estabulo/dia-4", Stage.Analytics());
     }
 }

@@ -92,6 +92,7 @@ public class ObjectTests
     {
         Room room = null;
         InteractableStateObject door = null;
+        GameObject sign = null;
         AnimationClip locked = new AnimationClip { name = "Locked", length = 1f };
         System.Action build = () =>
         {
@@ -105,14 +106,17 @@ public class ObjectTests
             door = knob.gameObject.With<InteractableStateObject>();
             var config = typeof(InteractableStateObject).GetField("lockSate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             ((InteractableStateObject.StateConfig)config.GetValue(door)).animationToPlay = locked;
+            ((InteractableStateObject.StateConfig)config.GetValue(door)).objectsToEnable = new[] { sign = Stage.Make("LockedSign", 0, 0, null, false) };
         };
         EngineHost.RegisterScene("House", build);
         EngineHost.BuildScene("House", build);
         room.Open();
         Stage.Click(30, -100);
         Assert.Equal(locked, door.GetComponent<Animation>().clip);
+        Assert.True(sign.activeSelf);
         EngineHost.RunSeconds(1.1f);
         Assert.Null(door.GetComponent<Animation>().clip);
+        Assert.False(sign.activeSelf);
 
         PlayerPrefs.SetInt("livro", 1);
         Application.LoadLevel("House");
