@@ -11,6 +11,7 @@ public class AdventureSoundController : MonoBehaviour {
 	public float fadeStep = 1f;
 	public float fade = 1f;
 	private bool fadeOut = true;
+	private bool playAfterFade;
 	private float volumeStep;
 
 	private void OnLevelWasLoaded(){
@@ -54,6 +55,10 @@ public class AdventureSoundController : MonoBehaviour {
 				musicPlayer.volume = fade;
 				if(fade <= 0f){
 					musicPlayer.Stop();
+					// A fade asked for by PlayMusic starts the music again for the fade-in.
+					if(playAfterFade){
+						musicPlayer.Play();
+					}
 					// The fade-in starts with a step of 0.1 rather than 0, so it ramps up faster.
 					volumeStep = 0.1f;
 					fadeOut = !fadeOut;
@@ -89,17 +94,20 @@ public class AdventureSoundController : MonoBehaviour {
 			musicPlayer.Stop();
 		} else {
 			fadeRequested = true;
+			playAfterFade = false;
 		}
 	}
 
 	public void PlayMusic(bool loop = true, bool fade = false){
 		musicPlayer.loop = loop;
-		// With fade on, current music keeps playing; the request only starts a fade cycle.
+		// With fade on, current music keeps playing; it fades out, then plays again from the start
+		// as it fades back in.
 		if(musicPlayer.isPlaying && !fade){
 			musicPlayer.Stop();
 		}
 		if(fade){
 			fadeRequested = true;
+			playAfterFade = true;
 		} else {
 			musicPlayer.Play();
 		}

@@ -44,8 +44,12 @@ public class ButtonBehaviors : MonoBehaviour {
 
     public void ShowResumeGameScreen()
     {
-        // CheckForSavedGame also calls this method, so the cancel event is sent there too.
-        AnaltyicsAutoTracker.ButtonEvent("/jogar/recomecar/cancelar", true);
+        // CheckForSavedGame also calls this method; the cancel event is sent only when the
+        // restart popup is closed.
+        if (confirmPopupScreen.activeSelf)
+        {
+            AnaltyicsAutoTracker.ButtonEvent("/jogar/recomecar/cancelar", true);
+        }
         playButton.SetActive(false);
         confirmPopupScreen.SetActive(false);
         resumeGameScreen.SetActive(true);

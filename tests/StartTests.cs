@@ -106,7 +106,7 @@ public class StartTests
         Assert.Equal(new[]
         {
             "Analytics event: ajuda /capa/como-jogar/dia-1", "Analytics event: popups /capa/creditos/dia-1",
-            "Analytics event: botoes /jogar/dia-1", "Analytics event: botoes /jogar/dia-1", "Analytics event: botoes /jogar/recomecar/cancelar/dia-1",
+            "Analytics event: botoes /jogar/dia-1", "Analytics event: botoes /jogar/dia-1",
             "Analytics event: sessoes /jogar/continuar/dia-1", "Analytics event: sessoes /jogar/recomecar/sim/dia-1"
         }, Stage.Analytics());
     }
@@ -211,6 +211,10 @@ public class StartTests
         Stage.RunUntil(() => !adventure.musicPlayer.isPlaying, 5);
         Stage.RunUntil(() => !adventure.fadeRequested, 5);
         Assert.Equal(1f, adventure.musicPlayer.volume);
+        Assert.False(adventure.musicPlayer.isPlaying);
+        adventure.PlayMusic(true, true);
+        Stage.RunUntil(() => !adventure.fadeRequested, 5);
+        Assert.True(adventure.musicPlayer.isPlaying);
         Stage.NoErrors();
     }
 }
