@@ -144,8 +144,8 @@ public class PlayerBehaviour : MonoBehaviour {
 		
 		if(Input.GetKey(KeyCode.Mouse0) && inputEnabled){
 			RaycastHit mouseHit;
-			Ray writerRay = Camera.main.ScreenPointToRay(Input.mousePosition);
-			if(Physics.Raycast(writerRay, out mouseHit, Mathf.Infinity, layerMask)){
+			Ray mouseRay = Camera.main.ScreenPointToRay(Input.mousePosition);
+			if(Physics.Raycast(mouseRay, out mouseHit, Mathf.Infinity, layerMask)){
 				// Clicks on interactable objects never set a destination here; those go through
 				// InsertDestination.
 				if(LayerMask.LayerToName(mouseHit.collider.gameObject.layer) != "InteractbleObject"){				
@@ -246,8 +246,8 @@ public class PlayerBehaviour : MonoBehaviour {
 		}				
 	}
 	
-	public void LookToward(GameObject fatherBook){
-		if((fatherBook.transform.position - transform.position).x > 0){
+	public void LookToward(GameObject target){
+		if((target.transform.position - transform.position).x > 0){
 			anim.GetComponent<tk2dSprite>().FlipX = false;
 		}else{
 			anim.GetComponent<tk2dSprite>().FlipX = true;
@@ -302,11 +302,11 @@ public class PlayerBehaviour : MonoBehaviour {
 	#endregion
 
 	/// <summary>
-	/// Faces the sprite toward world x coordinate p.
+	/// Faces the sprite toward world x coordinate targetX.
 	/// </summary>
-	internal void LookTowardDirection(float p)
+	internal void LookTowardDirection(float targetX)
 	{
-		if(transform.position.x > p)
+		if(transform.position.x > targetX)
 			anim.GetComponent<tk2dSprite>().FlipX = true;	
 		else
 			anim.GetComponent<tk2dSprite>().FlipX = false;	
