@@ -103,7 +103,7 @@ public class HelperSoundController : MonoBehaviour {
 			ClibLib[] localcliplib = (isBGMusic)?BGMusicLib:SoundLib;
             // The loop does not stop at the first match, so every entry with this ID and a clip
             // plays.
-            for (int i = 0, nScens = localcliplib.Length; i < nScens; i++) {
+            for (int i = 0, nClips = localcliplib.Length; i < nClips; i++) {
 				if (localcliplib[i].GetClipID == clipID && localcliplib[i].GetMyClip != null) {
 					if (isBGMusic) {
 						// Music keeps playing without restarting when the same clip name is

@@ -114,9 +114,9 @@ public class InventoryButton : MonoBehaviour
                                     //Places the newly used usable item prefab on stage
                                     if (!currentItem.destroyOnUse)
                                     {
-                                        GameObject iventoryImagePrefab = (GameObject)Instantiate(this.iventoryImagePrefab, GameObject.Find(currentItem.usableAt).transform.position, Quaternion.identity);
-                                        iventoryImagePrefab.name = currentItem.spriteName;
-                                        iventoryImagePrefab.GetComponent<tk2dSprite>().SetSprite(currentItem.spriteName);
+                                        GameObject placedItem = (GameObject)Instantiate(iventoryImagePrefab, GameObject.Find(currentItem.usableAt).transform.position, Quaternion.identity);
+                                        placedItem.name = currentItem.spriteName;
+                                        placedItem.GetComponent<tk2dSprite>().SetSprite(currentItem.spriteName);
                                         isDraging = false;
                                     }
 

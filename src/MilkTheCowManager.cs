@@ -65,9 +65,9 @@ public class MilkTheCowManager : MonoBehaviour
     void PlayButtonAction()
     {
         Debug.Log("asdgx    ");
-        GameObject a = GameObject.Find("Start Page");
+        GameObject startPage = GameObject.Find("Start Page");
         // Toggles rather than hides, so a second call would show the start page again.
-        a.SetActive(!a.activeInHierarchy);
+        startPage.SetActive(!startPage.activeInHierarchy);
         GameObject.Find("HudCamera").GetComponent<Camera>().farClipPlane = 100;
         state = MinigameStates.RUNNING;
         InstructionsManager.instance.infoScreen.SetActive(true);
@@ -100,8 +100,8 @@ public class MilkTheCowManager : MonoBehaviour
 
             // TimeSpan.Minutes ignores whole hours, so the clock is only right for rounds under an
             // hour.
-            TimeSpan t2 = TimeSpan.FromSeconds(totalGameTime);
-            hudClock.text = string.Format("{0}:{1:00}", t2.Minutes, t2.Seconds);
+            TimeSpan timeLeft = TimeSpan.FromSeconds(totalGameTime);
+            hudClock.text = string.Format("{0}:{1:00}", timeLeft.Minutes, timeLeft.Seconds);
             hudClock.Commit();
 
             hudMilkings.text = "" + totalMilkings.ToString("0.0");
