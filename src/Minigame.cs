@@ -5,11 +5,6 @@ using UnityEngine;
 /// </summary>
 public class Minigame : MonoBehaviour
 {
-    static Minigame()
-    {
-        isSolo = false;
-    }
-
     public static bool isSolo { get; set; }
 
     public static string gameName { get; set; }

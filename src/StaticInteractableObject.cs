@@ -10,7 +10,7 @@ public class StaticInteractableObject : InteractableObject
             RaycastHit hit; 
             // The shortened ray against layerMask ignores clicks where a blocking collider lies in
             // front of this object.
-            if (GetComponent<Collider>().Raycast(ray, out hit, 1E8f) && !Physics.Raycast(ray, hit.distance - .01f, (int)layerMask))
+            if (GetComponent<Collider>().Raycast(ray, out hit, 1E8f) && !Physics.Raycast(ray, hit.distance - .01f, layerMask))
             {
                 HandleClick();
             }
