@@ -7,7 +7,7 @@ public class CutsceneTests
 {
     public CutsceneTests() { EngineHost.Reset(); }
 
-    // Job 10: the father's book is tossed, lands, is talked about, then walked to and picked up.
+    // The father's book is tossed, lands, is talked about, then walked to and picked up.
     [Fact]
     public void FatherBookIsTossedThenHandedOver()
     {

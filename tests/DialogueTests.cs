@@ -21,7 +21,7 @@ public class DialogueTests
         });
     }
 
-    // Job 9: a dialogue steps line by line with its speakers; a click while typing completes the line.
+    // A dialogue steps line by line with its speakers; a click while typing completes the line.
     [Fact]
     public void DialogueStepsLineByLineAndGivesInputBackAtTheEnd()
     {

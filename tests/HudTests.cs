@@ -5,7 +5,7 @@ public class HudTests
 {
     public HudTests() { EngineHost.Reset(); Minigame.isSolo = false; }
 
-    // Job 15: pause, resume, help and sound act on the running minigame, and none once it has ended.
+    // Pause, resume, help and sound act on the running minigame, and none once it has ended.
     [Fact]
     public void HudButtonsPauseResumeHelpAndSoundUntilTheGameEnds()
     {

@@ -23,7 +23,7 @@ public class InventoryTests
         return room;
     }
 
-    // Job 8: pick two items, combine them, keep the result across a scene change, use it on its target.
+    // Pick two items, combine them, keep the result across a scene change, use it on its target.
     [Fact]
     public void ItemsArePickedCombinedKeptAcrossScenesAndUsed()
     {

@@ -68,7 +68,7 @@ public class LakeJumpTests
         EngineHost.Frame();
     }
 
-    // Job 11: a right and a wrong jump are scored at the water; the last jump ends the game.
+    // A right and a wrong jump are scored at the water; the last jump ends the game.
     [Fact]
     public void JumpsAreScoredAndTheLastOneEndsTheGame()
     {

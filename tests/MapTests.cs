@@ -12,7 +12,7 @@ public class MapTests
         return Enumerable.Range(0, 3).Select(i => Stage.Make(name + i, dx * i, dy * i).transform).ToList();
     }
 
-    // Job 5: the walker leaves through its place's own waypoints, walks the new place's, loads its scene.
+    // The walker leaves through its place's own waypoints, walks the new place's, loads its scene.
     // The first choice is never ignored as a repeat.
     [Fact]
     public void WalkerStartsAtTheLastPlaceAndWalksToTheChosenOne()

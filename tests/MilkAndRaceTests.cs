@@ -29,7 +29,7 @@ public class MilkAndRaceTests
         return manager;
     }
 
-    // Job 12: the clock counts down while running, pulls add milk on the HUD, the result matches it.
+    // The clock counts down while running, pulls add milk on the HUD, the result matches it.
     [Fact]
     public void PullsAddMilkUntilTheClockEnds()
     {
@@ -110,7 +110,7 @@ public class MilkAndRaceTests
         Stage.NoErrors();
     }
 
-    // Job 13: rocks appear at random lanes ahead of the distance raced until the end is placed.
+    // Rocks appear at random lanes ahead of the distance raced until the end is placed.
     [Fact]
     public void RocksAppearAheadUntilTheEndThenTheRaceEnds()
     {

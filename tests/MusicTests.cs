@@ -71,7 +71,7 @@ public class MusicTests
         return manager.instantiatedNotes != null && manager.instantiatedNotes.Count > note && manager.instantiatedNotes[note].GetComponent<NoteStar>().noteActivated;
     }
 
-    // Job 14: after the countdown notes spawn; taps are rated; solo play ends on the score sheet.
+    // After the countdown, notes spawn; taps are rated; solo play ends on the score sheet.
     [Fact]
     public void TapsAreRatedAndSoloPlayShowsTheScoreSheet()
     {

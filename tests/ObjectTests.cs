@@ -12,7 +12,7 @@ public class ObjectTests
         EngineHost.RunSeconds(1f);
     }
 
-    // Job 7: answers rotate near the object; far away the player walks there first and, dressed
+    // Answers rotate near the object; far away the player walks there first and, dressed
     // right, the object's level loads on reach.
     [Fact]
     public void ObjectAnswersInTurnAndLoadsItsLevelOnReach()

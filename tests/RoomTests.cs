@@ -5,7 +5,7 @@ public class RoomTests
 {
     public RoomTests() { EngineHost.Reset(); }
 
-    // Job 4: the star opens and gives input back; LoadScene closes it and loads at the end of that frame.
+    // The star opens and gives input back; LoadScene closes it and loads at the end of that frame.
     [Fact]
     public void SceneTransitionOpensThenSavesAndLoadsTheNextRoom()
     {
@@ -34,7 +34,7 @@ public class RoomTests
         Stage.NoErrors();
     }
 
-    // Job 6: a click on the floor walks the player there; the camera follows on x within its bounds.
+    // A click on the floor walks the player there; the camera follows on x within its bounds.
     [Fact]
     public void PlayerWalksToAClickAndTheCameraFollows()
     {

@@ -7,7 +7,7 @@ public class StartTests
 {
     public StartTests() { EngineHost.Reset(); }
 
-    // Job 17: a screen view on start with the day, and an event with the scene prefix and day.
+    // A screen view on start with the day, and an event with the scene prefix and day.
     [Fact]
     public void AnalyticsTrackerSendsScreenAndEventsWithPrefixAndDay()
     {
@@ -34,7 +34,7 @@ public class StartTests
         return banner;
     }
 
-    // Job 1: offline the menu comes after maxWaitTime x noInternetWaitPercentage; online after the ad closes.
+    // Offline, the menu comes after maxWaitTime x noInternetWaitPercentage; online after the ad closes.
     [Fact]
     public void SplashLoadsTheMenuAfterTheWaitOfflineOrAfterTheAdOnline()
     {
@@ -53,7 +53,7 @@ public class StartTests
         Assert.Contains("Ad shown: unit-1", EngineHost.Log);
     }
 
-    // Job 2: play, resume or restart, help and credits, each with its analytics line.
+    // Play, resume or restart, help and credits, each with its analytics line.
     [Fact]
     public void MenuPlaysResumesOrRestartsTheGame()
     {
@@ -111,7 +111,7 @@ public class StartTests
         }, Stage.Analytics());
     }
 
-    // Job 3: clicks step the story screens, then the level loads; Next resumes the saved scene.
+    // Clicks step the story screens, then the level loads; Next resumes the saved scene.
     [Fact]
     public void StoryScreensStepThenLoadAndNextResumes()
     {
@@ -170,7 +170,7 @@ public class StartTests
         });
     }
 
-    // Job 16: music changes only with its clip, sounds play once, a saved volume of 0 mutes, one
+    // Music changes only with its clip, sounds play once, a saved volume of 0 mutes, one
     // controller survives loads, and the adventure music fades out and back in.
     [Fact]
     public void SoundControllersPlayMuteFadeAndSurviveLoads()
